@@ -26,6 +26,29 @@ public sealed partial class FileSelectionForm : Form
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private string selectedPath;
 
+    /// <summary>
+    /// The path in the text box when OK was clicked.
+    /// </summary>
+    public string SelectedPath
+    {
+        get { return this.selectedPath; }
+    }
+
+    private void browseButton_Click(object sender, System.EventArgs e)
+    {
+        if (this.openFileDialog.ShowDialog(this) == DialogResult.OK)
+        {
+            this.pathTextBox.Text = this.openFileDialog.FileName;
+        }
+    }
+
+    private void okButton_Click(object sender, System.EventArgs e)
+    {
+        this.selectedPath = this.pathTextBox.Text;
+        this.DialogResult = DialogResult.OK;
+        this.Close();
+    }
+
     private Button browseButton;
 
     private Button okButton;

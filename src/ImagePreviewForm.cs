@@ -29,6 +29,21 @@ public sealed partial class ImagePreviewForm : Form
     [DebuggerBrowsable(DebuggerBrowsableState.Never)]
     private bool isConfirmed;
 
+    /// <summary>
+    /// True when the dialog was closed with OK.
+    /// </summary>
+    public bool IsConfirmed
+    {
+        get { return this.isConfirmed; }
+    }
+
+    private void okButton_Click(object sender, System.EventArgs e)
+    {
+        this.isConfirmed = true;
+        this.DialogResult = DialogResult.OK;
+        this.Close();
+    }
+
     private Button okButton;
 
     private Button cancelButton;
