@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Aspose.Email.Clients.Exchange;
+using Aspose.Email.Clients.Exchange.WebService;
+using Aspose.Email.Storage.Pst;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Joins the dialog as the example does: a stand-in PST file written from XML, the example's
+/// checked tree of its folders, and the dialog shown with ShowDialog.
+/// </summary>
+internal static class Migration
+{
+    public static DialogResult Run(EWSClient client, string folders, string importType = "", bool trial = false, string newFolder = "", bool allFolders = false, DateTime? from = null, DateTime? to = null, string log = null, bool skipDuplicates = false, string uncheck = null, Action<PstExchangeMigrationForm> setup = null)
+    {
+        string path = Path.GetTempFileName();
+        File.WriteAllText(path, "<folder>" + folders + "</folder>");
+        PersonalStorage pst = PersonalStorage.FromFile(path);
+        TreeView tree = new TreeView();
+        Program.AddFolders(tree.Nodes.Add("root"), pst.RootFolder);
+        if (uncheck != null)
+        {
+            tree.Nodes.Find(uncheck, true)[0].Checked = false;
+        }
+        using (PstExchangeMigrationForm form = new PstExchangeMigrationForm(client, pst, tree, importType, trial, !allFolders, newFolder, from != null, from ?? DateTime.MinValue, to ?? DateTime.MaxValue, log != null, log, allFolders, skipDuplicates))
+        {
+            setup?.Invoke(form);
+            return form.ShowDialog();
+        }
+    }
+
+    /// <summary>
+    /// Runs action on the dialog's thread every 20 ms while it is shown.
+    /// </summary>
+    public static void Every(Form form, Action action)
+    {
+        Timer timer = new Timer { Interval = 20 };
+        timer.Tick += (sender, e) => action();
+        form.Shown += (sender, e) => timer.Start();
+        form.FormClosed += (sender, e) => timer.Dispose();
+    }
+
+    /// <summary>
+    /// The subjects in the folder at path below the root, read ones marked "(read)".
+    /// </summary>
+    public static string[] Items(EWSClient client, string path)
+    {
+        ExchangeFolderInfo folder;
+        Assert.True(client.FolderExists(client.MailboxInfo.RootUri, path, out folder), path);
+        return client.ListMessages(folder.Uri, new ExchangeQueryBuilder().GetQuery(), false).Select(m => m.Subject + (m.IsRead ? " (read)" : string.Empty)).ToArray();
+    }
+
+    public static string Mails(int count, string prefix)
+    {
+        return string.Concat(Enumerable.Range(1, count).Select(i => "<message class='IPM.Note' subject='" + prefix + i + "' id='" + prefix + i + "@test'/>"));
+    }
+}
