@@ -29,7 +29,13 @@ internal static class Migration
         using (PstExchangeMigrationForm form = new PstExchangeMigrationForm(client, pst, tree, importType, trial, !allFolders, newFolder, from != null, from ?? DateTime.MinValue, to ?? DateTime.MaxValue, log != null, log, allFolders, skipDuplicates))
         {
             setup?.Invoke(form);
-            return form.ShowDialog();
+            using (Timer limit = new Timer { Interval = 20000 })
+            {
+                // Dialogs that never end by themselves are closed, so that their test fails, not hangs.
+                limit.Tick += (sender, e) => Array.ForEach(Application.OpenForms.Cast<Form>().ToArray(), open => open.BeginInvoke(new MethodInvoker(open.Close)));
+                limit.Start();
+                return form.ShowDialog();
+            }
         }
     }
 

@@ -88,6 +88,7 @@ public class MigrationTests
             }));
 
         Assert.NotNull(shown);
+        Assert.False(shown.Visible);
         Assert.Equal(DialogResult.OK, shown.DialogResult);
         Assert.NotEqual(DialogResult.OK, result);
         Assert.Empty(Migration.Items(elsewhere, "Inbox"));
@@ -136,14 +137,14 @@ public class MigrationTests
     public void DateRangeFiltersMailByDeliveryAppointmentsByEndAndTasksByStart()
     {
         Migration.Run(this.client,
-            "<folder name='i46A1' class='IPF.Note'><message class='IPM.Note' subject='In' date='2026-03-31T23:00:00'/><message class='IPM.Note' subject='Out' date='2026-04-01T00:30:00'/></folder>" +
+            "<folder name='i46A1' class='IPF.Note'><message class='IPM.Note' subject='Early' date='2026-03-01T08:00:00'/><message class='IPM.Note' subject='In' date='2026-03-31T23:00:00'/><message class='IPM.Note' subject='Out' date='2026-04-01T00:30:00'/></folder>" +
             "<folder name='Cal' class='i46F1'><message class='IPM.Appointment' subject='Ends in' date='2026-05-01T00:00:00' start='2026-02-28T22:00:00' end='2026-03-01T01:00:00'/>" +
             "<message class='IPM.Appointment' subject='Ends out' date='2026-03-10T00:00:00' start='2026-03-31T22:00:00' end='2026-04-01T01:00:00'/></folder>" +
             "<folder name='Todo' class='i4734'><message class='IPM.Task' subject='Starts in' date='2026-05-01T00:00:00' start='2026-03-15T09:00:00'/>" +
             "<message class='IPM.Task' subject='Starts out' date='2026-03-15T00:00:00' start='2026-02-15T09:00:00'/></folder>",
             from: new DateTime(2026, 3, 1, 12, 0, 0), to: new DateTime(2026, 3, 31));
 
-        Assert.Equal(new[] { "In" }, Migration.Items(this.client, "Inbox"));
+        Assert.Equal(new[] { "Early", "In" }, Migration.Items(this.client, "Inbox"));
         Assert.Equal(new[] { "Ends in" }, Migration.Items(this.client, "Calendar"));
         Assert.Equal(new[] { "Starts in" }, Migration.Items(this.client, "Tasks"));
     }
