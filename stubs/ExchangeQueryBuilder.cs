@@ -75,11 +75,11 @@ namespace Aspose.Email.Clients.Exchange
     {
         private readonly List<MailQuery> conditions = new List<MailQuery>();
 
-        public StringQueryField Subject => new StringQueryField(this, m => m.Subject);
+        public QueryField Subject => new QueryField(this, m => m.Subject);
 
-        public StringQueryField Body => new StringQueryField(this, m => m.Body);
+        public QueryField Body => new QueryField(this, m => m.Body);
 
-        public StringQueryField MessageId => new StringQueryField(this, m => m.MessageId);
+        public QueryField MessageId => new QueryField(this, m => m.MessageId);
 
         public AppointmentQueryFields Appointment => new AppointmentQueryFields(this);
 
@@ -107,12 +107,15 @@ namespace Aspose.Email.Clients.Exchange
         }
     }
 
-    public sealed class StringQueryField
+    /// <summary>
+    /// One property of a stored message; each method adds a condition on it to the builder.
+    /// </summary>
+    public sealed class QueryField
     {
         private readonly ExchangeQueryBuilder builder;
-        private readonly Func<MailMessage, string> value;
+        private readonly Func<MailMessage, object> value;
 
-        internal StringQueryField(ExchangeQueryBuilder builder, Func<MailMessage, string> value)
+        internal QueryField(ExchangeQueryBuilder builder, Func<MailMessage, object> value)
         {
             this.builder = builder;
             this.value = value;
@@ -120,7 +123,20 @@ namespace Aspose.Email.Clients.Exchange
 
         public MailQuery Equals(string text)
         {
-            return this.builder.Add(m => this.value(m) == text);
+            return this.builder.Add(m => (string)this.value(m) == text);
+        }
+
+        public MailQuery Equals(bool flag)
+        {
+            return this.builder.Add(m => flag.Equals(this.value(m)));
+        }
+
+        /// <summary>
+        /// The same day as date.
+        /// </summary>
+        public MailQuery On(DateTime date)
+        {
+            return this.builder.Add(m => (this.value(m) as DateTime?)?.Date == date.Date);
         }
     }
 
@@ -136,49 +152,12 @@ namespace Aspose.Email.Clients.Exchange
             this.builder = builder;
         }
 
-        public DateQueryField Start => new DateQueryField(this.builder, m => m.Appointment?.StartDate);
+        public QueryField Start => new QueryField(this.builder, m => m.Appointment?.StartDate);
 
-        public DateQueryField End => new DateQueryField(this.builder, m => m.Appointment?.EndDate);
+        public QueryField End => new QueryField(this.builder, m => m.Appointment?.EndDate);
 
-        public StringQueryField Location => new StringQueryField(this.builder, m => m.Appointment?.Location);
+        public QueryField Location => new QueryField(this.builder, m => m.Appointment?.Location);
 
-        public BoolQueryField IsAllDayEvent => new BoolQueryField(this.builder, m => m.Appointment?.IsAllDay);
-    }
-
-    public sealed class DateQueryField
-    {
-        private readonly ExchangeQueryBuilder builder;
-        private readonly Func<MailMessage, DateTime?> value;
-
-        internal DateQueryField(ExchangeQueryBuilder builder, Func<MailMessage, DateTime?> value)
-        {
-            this.builder = builder;
-            this.value = value;
-        }
-
-        /// <summary>
-        /// The same day as date.
-        /// </summary>
-        public MailQuery On(DateTime date)
-        {
-            return this.builder.Add(m => this.value(m)?.Date == date.Date);
-        }
-    }
-
-    public sealed class BoolQueryField
-    {
-        private readonly ExchangeQueryBuilder builder;
-        private readonly Func<MailMessage, bool?> value;
-
-        internal BoolQueryField(ExchangeQueryBuilder builder, Func<MailMessage, bool?> value)
-        {
-            this.builder = builder;
-            this.value = value;
-        }
-
-        public MailQuery Equals(bool flag)
-        {
-            return this.builder.Add(m => this.value(m) == flag);
-        }
+        public QueryField IsAllDayEvent => new QueryField(this.builder, m => m.Appointment?.IsAllDay);
     }
 }
