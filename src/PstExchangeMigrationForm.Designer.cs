@@ -101,6 +101,7 @@ public partial class PstExchangeMigrationForm : Form
         this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
         this.Text = "Migration Status";
         this.Load += new System.EventHandler(this.PstExchangeMigrationForm_Load);
+        this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.PstExchangeMigrationForm_FormClosed);
         this.ResumeLayout(false);
         this.PerformLayout();
 

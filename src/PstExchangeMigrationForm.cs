@@ -116,22 +116,28 @@ public sealed partial class PstExchangeMigrationForm : Form
 
     /// <summary>
     /// This event is raised off the UI thread, hence the Invoke calls. Losing the network suspends
-    /// the worker, and regaining it resumes the worker. The button text is kept in step, so
-    /// btnHide_Click toggles the right way.
+    /// a running worker, and regaining it resumes a paused one, whether Hide or the network paused
+    /// it. The button text is kept in step, so btnHide_Click toggles the right way.
     /// </summary>
     private void NetworkChange_NetworkAvailabilityChanged(object sender,
                       NetworkAvailabilityEventArgs e)
     {
         if (e.IsAvailable)
         {
-            this.Invoke(new MethodInvoker(btnHide_Text));
-            th.Resume();
+            if (btnHide.Text == "Show")
+            {
+                this.Invoke(new MethodInvoker(btnHide_Text));
+                th.Resume();
+            }
             if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i5707); } }
         }
         else
         {
-            this.Invoke(new MethodInvoker(btnShow_Text));
-            th.Suspend();
+            if (btnHide.Text == "Hide" && th.IsAlive)
+            {
+                this.Invoke(new MethodInvoker(btnShow_Text));
+                th.Suspend();
+            }
             if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i529B); } }
             MessageBox.Show(Strings.i5610, Strings.i5611, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
@@ -1003,7 +1009,11 @@ public sealed partial class PstExchangeMigrationForm : Form
     private void btnHide_Click(object sender, EventArgs e)
     {
         // The button text doubles as the pause state. "Hide" means the worker is running and
-        // "Show" means it is suspended.
+        // "Show" means it is suspended. A worker that has stopped can't be paused.
+        if (!th.IsAlive)
+        {
+            return;
+        }
         if (btnHide.Text == "Hide")
         {
             if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i5497); } }
@@ -1022,6 +1032,19 @@ public sealed partial class PstExchangeMigrationForm : Form
         // The migration starts as soon as the dialog loads.
         th= new Thread(new ThreadStart(WorkerThread));
         th.Start();
+    }
+
+    /// <summary>
+    /// A worker still paused when the dialog closes is resumed only to be aborted, so that it ends
+    /// and does not keep the process alive.
+    /// </summary>
+    private void PstExchangeMigrationForm_FormClosed(object sender, FormClosedEventArgs e)
+    {
+        if (btnHide.Text == "Show")
+        {
+            th.Resume();
+            th.Abort();
+        }
     }
 
     private void ResetProgressBar()

@@ -1,7 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Exchange.WebService;
 using Aspose.Email.Storage.Pst;
@@ -58,6 +62,31 @@ internal static class Migration
         ExchangeFolderInfo folder;
         Assert.True(client.FolderExists(client.MailboxInfo.RootUri, path, out folder), path);
         return client.ListMessages(folder.Uri, new ExchangeQueryBuilder().GetQuery(), false).Select(m => m.Subject + (m.IsRead ? " (read)" : string.Empty)).ToArray();
+    }
+
+    /// <summary>
+    /// A new empty folder for a log file, ending with the separator as the caller's path does.
+    /// </summary>
+    public static string LogFolder()
+    {
+        return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName + Path.DirectorySeparatorChar;
+    }
+
+    /// <summary>
+    /// The dialog's worker thread.
+    /// </summary>
+    public static Thread Worker(PstExchangeMigrationForm form)
+    {
+        return (Thread)typeof(PstExchangeMigrationForm).GetField("th", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+    }
+
+    /// <summary>
+    /// Calls the dialog's network handler as the system does when the network goes or comes back.
+    /// </summary>
+    public static void NetworkChanged(PstExchangeMigrationForm form, bool available)
+    {
+        object args = Activator.CreateInstance(typeof(NetworkAvailabilityEventArgs), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { available }, null);
+        typeof(PstExchangeMigrationForm).GetMethod("NetworkChange_NetworkAvailabilityChanged", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new[] { null, args });
     }
 
     public static string Mails(int count, string prefix)

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Aspose.Email.Clients.Exchange;
 using Aspose.Email.Clients.Exchange.WebService;
@@ -72,6 +74,7 @@ public class MigrationTests
     {
         EWSClient elsewhere = new EWSClient("https://mail.test/ews");
         frmMigrationInvalidNewFolderName shown = null;
+        Exception hideError = null;
         DialogResult result = Migration.Run(elsewhere, "<folder name='i46A1' class='IPF.Note'><message class='IPM.Note' subject='Hello'/></folder>", allFolders: true,
             setup: form => Migration.Every(form, () =>
             {
@@ -83,6 +86,9 @@ public class MigrationTests
                 }
                 else if (shown != null && !shown.Visible)
                 {
+                    // The worker has stopped without closing the dialog; Hide must not fail.
+                    Migration.Worker(form).Join(5000);
+                    hideError = Record.Exception(() => ((Button)form.Controls["btnHide"]).PerformClick());
                     form.Close();
                 }
             }));
@@ -91,6 +97,7 @@ public class MigrationTests
         Assert.False(shown.Visible);
         Assert.Equal(DialogResult.OK, shown.DialogResult);
         Assert.NotEqual(DialogResult.OK, result);
+        Assert.Null(hideError);
         Assert.Empty(Migration.Items(elsewhere, "Inbox"));
     }
 
@@ -172,8 +179,7 @@ public class MigrationTests
     [Fact]
     public void LogFileRecordsStartEachFolderFailuresAndEnd()
     {
-        string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + Path.DirectorySeparatorChar;
-        Directory.CreateDirectory(folder);
+        string folder = Migration.LogFolder();
         Migration.Run(this.client,
             "<folder name='Cal' class='i46F1'><message class='IPM.Appointment' subject='Meeting' start='2026-03-02T10:00:00' end='2026-03-02T11:00:00'/><message class='IPM.Note' subject='Stray'/></folder>",
             newFolder: "Imported", log: folder);
@@ -190,8 +196,8 @@ public class MigrationTests
     [Fact]
     public void HideSuspendsTheMigrationAndShowResumesIt()
     {
-        string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + Path.DirectorySeparatorChar;
-        Directory.CreateDirectory(folder);
+        string folder = Migration.LogFolder();
+        Task networkBack = null;
         DateTime hiddenAt = DateTime.MaxValue;
         int shownAtHide = -1;
         int shownLater = -1;
@@ -213,15 +219,35 @@ public class MigrationTests
                 {
                     shownLater = progress;
                     hide.PerformClick();
+                    networkBack = Task.Run(() => Migration.NetworkChanged(form, true));
                 }
             }));
 
         Assert.Equal(DialogResult.OK, result);
         Assert.InRange(shownAtHide, 1, 1999);
         Assert.Equal(shownAtHide, shownLater);
+        Assert.Null(Record.Exception(() => networkBack.Wait()));
         Assert.Equal(2000, Migration.Items(this.client, "Inbox").Length);
         string log = File.ReadAllText(Directory.GetFiles(folder, "*.txt").Single());
         Assert.True(log.IndexOf("i5497") < log.IndexOf("i5423"));
+    }
+
+    [Fact]
+    public void ClosingWhileHiddenEndsTheWorker()
+    {
+        Thread worker = null;
+        Migration.Run(this.client, "<folder name='i46A1' class='IPF.Note'>" + Migration.Mails(2000, "m") + "</folder>",
+            setup: form => Migration.Every(form, () =>
+            {
+                if (worker == null && ((ProgressBar)form.Controls["progressBar"]).Value > 0)
+                {
+                    ((Button)form.Controls["btnHide"]).PerformClick();
+                    worker = Migration.Worker(form);
+                    form.Close();
+                }
+            }));
+
+        Assert.True(worker.Join(5000));
     }
 
     [Fact]
