@@ -200,7 +200,15 @@ public sealed partial class PstExchangeMigrationForm : Form
         {
             // The folder name is built from the UTC long time with ':' and '/' replaced by '-'.
             // With UseSlashAsFolderSeparator on, a '/' would split the name into a path.
-            parentFolder = ewsclient.CreateFolder(ewsclient.MailboxInfo.RootUri, Strings.i4797 + DateTime.UtcNow.ToLongTimeString().Replace(':', '-').Replace('/', '-') + Strings.i5D80);
+            try
+            {
+                parentFolder = ewsclient.CreateFolder(ewsclient.MailboxInfo.RootUri, Strings.i4797 + DateTime.UtcNow.ToLongTimeString().Replace(':', '-').Replace('/', '-') + Strings.i5D80);
+            }
+            catch (Exception ex)
+            {
+                if (!(ex is ThreadAbortException)) { frm.ShowDialog(); }
+                return;
+            }
             foreach (TreeNode folserNode in treeViewFolder.Nodes[0].Nodes)
             {
                 WriteDataToChildFolder(folserNode, parentFolder);
@@ -208,7 +216,15 @@ public sealed partial class PstExchangeMigrationForm : Form
         }
         else if (this.Importtype == Strings.i46E8) 
         {
-            parentFolder = ewsclient.CreateFolder(ewsclient.MailboxInfo.RootUri, Strings.i47BE + DateTime.UtcNow.ToLongTimeString().Replace(':', '-').Replace('/', '-') + Strings.i5D80);
+            try
+            {
+                parentFolder = ewsclient.CreateFolder(ewsclient.MailboxInfo.RootUri, Strings.i47BE + DateTime.UtcNow.ToLongTimeString().Replace(':', '-').Replace('/', '-') + Strings.i5D80);
+            }
+            catch (Exception ex)
+            {
+                if (!(ex is ThreadAbortException)) { frm.ShowDialog(); }
+                return;
+            }
             foreach (TreeNode folserNode in treeViewFolder.Nodes[0].Nodes)
             {
                 WriteDataToSingleFolder(folserNode, parentFolder);
@@ -234,7 +250,8 @@ public sealed partial class PstExchangeMigrationForm : Form
                     }
                     catch (Exception ex)
                     {
-
+                        if (!(ex is ThreadAbortException)) { frm.ShowDialog(); }
+                        return;
                     }
                 }
                 else
@@ -254,7 +271,8 @@ public sealed partial class PstExchangeMigrationForm : Form
                     }
                     catch (Exception ex)
                     {
-
+                        if (!(ex is ThreadAbortException)) { frm.ShowDialog(); }
+                        return;
                     }
                 }
             }
