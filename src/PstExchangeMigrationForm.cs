@@ -445,7 +445,7 @@ public sealed partial class PstExchangeMigrationForm : Form
             }
             catch (Exception ex)
             {
-
+                if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i4504 + ex.Message); } }
             }
 
         }
@@ -539,7 +539,10 @@ public sealed partial class PstExchangeMigrationForm : Form
                 }
             }
         }
-        catch (Exception Ex) { }
+        catch (Exception Ex)
+        {
+            if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i4504 + Ex.Message); } }
+        }
     }
 
     /// <summary>
@@ -618,7 +621,10 @@ public sealed partial class PstExchangeMigrationForm : Form
                 }
             }
         }
-        catch (Exception ex) { }
+        catch (Exception ex)
+        {
+            if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i4504 + ex.Message); } }
+        }
     }
 
     /// <summary>
@@ -768,7 +774,7 @@ public sealed partial class PstExchangeMigrationForm : Form
             }
             catch (Exception Ex)
             {
-
+                if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i4504 + Ex.Message); } }
             }
 
         }
@@ -990,7 +996,7 @@ public sealed partial class PstExchangeMigrationForm : Form
             }
             catch (Exception Ex)
             {
-
+                if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i4504 + Ex.Message); } }
             }
 
         }

@@ -180,9 +180,8 @@ public class MigrationTests
     public void LogFileRecordsStartEachFolderFailuresAndEnd()
     {
         string folder = Migration.LogFolder();
-        Migration.Run(this.client,
-            "<folder name='Cal' class='i46F1'><message class='IPM.Appointment' subject='Meeting' start='2026-03-02T10:00:00' end='2026-03-02T11:00:00'/><message class='IPM.Note' subject='Stray'/></folder>",
-            newFolder: "Imported", log: folder);
+        string cal = "<folder name='Cal' class='i46F1'><message class='IPM.Appointment' subject='Meeting' start='2026-03-02T10:00:00' end='2026-03-02T11:00:00'/><message class='IPM.Note' subject='Stray'/></folder>";
+        Migration.Run(this.client, cal, newFolder: "Imported", log: folder);
 
         Assert.True(Directory.Exists(folder + "i56"));
         string[] lines = File.ReadAllLines(Directory.GetFiles(folder, "i5DD7*.txt").Single());
@@ -191,6 +190,12 @@ public class MigrationTests
         Assert.Contains("i397FCali36C4Meetingi46F21i4504", lines[1]);
         Assert.EndsWith("i397FCali49171i5A540i54EA1", lines[2]);
         Assert.EndsWith("i46C1", lines[3]);
+
+        // Mapped onto the calendar, the stray item fails outside the per-item block and ends the folder.
+        folder = Migration.LogFolder();
+        Migration.Run(this.client, cal, log: folder);
+        lines = File.ReadAllLines(Directory.GetFiles(folder, "i5DD7*.txt").Single());
+        Assert.Contains("i397FCali4504", lines[1]);
     }
 
     [Fact]
