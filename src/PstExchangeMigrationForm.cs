@@ -661,7 +661,7 @@ public sealed partial class PstExchangeMigrationForm : Form
                 this.Invoke(new MethodInvoker(SetProgressBarMax));
 
 
-                // Declared outside the loop so the catch below can read a Subject when it logs.
+                // Declared outside the loop. Each item's conversion below replaces it.
                 MailMessage mailMessage = new MailMessage();
                 foreach (MapiMessage message in subfolder.EnumerateMapiMessages())
                 {
@@ -757,7 +757,7 @@ public sealed partial class PstExchangeMigrationForm : Form
                     catch (Exception Ex)
                     {
                         failedCount++;
-                        if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i36C4 + mailMessage.Subject + Strings.i46F2 + importedCount + Strings.i4504 + Ex.Message); } }
+                        if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i36C4 + message.Subject + Strings.i46F2 + importedCount + Strings.i4504 + Ex.Message); } }
                     }
                 }
 
@@ -976,7 +976,7 @@ public sealed partial class PstExchangeMigrationForm : Form
                         if (Ex.Message != Strings.i4640)
                         {
                             failedCount++;
-                            if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i36C4 + mailMessage.Subject + Strings.i46F2 + importedCount + Strings.i4504 + Ex.Message); } }
+                            if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + Strings.i397F + selectedFolderName + Strings.i36C4 + message.Subject + Strings.i46F2 + importedCount + Strings.i4504 + Ex.Message); } }
                         }
                     }
                 }
@@ -1018,10 +1018,10 @@ public sealed partial class PstExchangeMigrationForm : Form
 
     private void btnCancel_Click(object sender, EventArgs e)
     {
-        // Cancel acts only when ThreadState equals Running exactly. A worker paused by Hide or by
-        // network loss is Suspended, and one blocked in a call is WaitSleepJoin, so in those
-        // states the click does nothing.
-        if (th != null && th.ThreadState == System.Threading.ThreadState.Running)
+        // Cancel acts when ThreadState equals Running exactly, or when the worker has stopped
+        // without closing the dialog. A worker paused by Hide or by network loss is Suspended,
+        // and one blocked in a call is WaitSleepJoin, so in those states the click does nothing.
+        if (th != null && (th.ThreadState == System.Threading.ThreadState.Running || !th.IsAlive))
         {
             th.Abort();
             if (chkLogFile) { using (StreamWriter w = new StreamWriter(GetLogFilePath(), true)) { w.WriteLine(DateTime.Now + " - Main Thread Aborted"); } }

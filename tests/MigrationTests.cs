@@ -187,7 +187,7 @@ public class MigrationTests
         string[] lines = File.ReadAllLines(Directory.GetFiles(folder, "i5DD7*.txt").Single());
         Assert.Equal(4, lines.Length);
         Assert.EndsWith("i4756", lines[0]);
-        Assert.Contains("i397FCali36C4Meetingi46F21i4504", lines[1]);
+        Assert.Contains("i397FCali36C4Strayi46F21i4504", lines[1]);
         Assert.EndsWith("i397FCali49171i5A540i54EA1", lines[2]);
         Assert.EndsWith("i46C1", lines[3]);
 
