@@ -1,7 +1,4 @@
 using System.ComponentModel;
-using System.Diagnostics;
-using System.Diagnostics.CodeAnalysis;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 
 public sealed partial class FileSelectionForm : Form
@@ -15,24 +12,17 @@ public sealed partial class FileSelectionForm : Form
     {
         // Only an explicit Dispose releases the components, since from the finalizer they may
         // already be collected. The container stays null until some component needs it.
-        bool shouldDispose = disposing && components != null;
-        if (shouldDispose)
+        if (disposing && components != null)
         {
             components.Dispose();
         }
         base.Dispose(disposing);
     }
 
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private string selectedPath;
-
     /// <summary>
     /// The path in the text box when OK was clicked.
     /// </summary>
-    public string SelectedPath
-    {
-        get { return this.selectedPath; }
-    }
+    public string SelectedPath { get; private set; }
 
     private void browseButton_Click(object sender, System.EventArgs e)
     {
@@ -44,7 +34,7 @@ public sealed partial class FileSelectionForm : Form
 
     private void okButton_Click(object sender, System.EventArgs e)
     {
-        this.selectedPath = this.pathTextBox.Text;
+        this.SelectedPath = this.pathTextBox.Text;
         this.DialogResult = DialogResult.OK;
         this.Close();
     }

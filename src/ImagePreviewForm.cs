@@ -1,7 +1,4 @@
 using System.ComponentModel;
-using System.Diagnostics;
-using System.Diagnostics.CodeAnalysis;
-using System.Security.Cryptography;
 using System.Windows.Forms;
 
 public sealed partial class ImagePreviewForm : Form
@@ -15,8 +12,7 @@ public sealed partial class ImagePreviewForm : Form
     {
         // Skipped when called from the finalizer, or when no component was ever added and
         // components is still null.
-        bool shouldDispose = disposing && components != null;
-        if (shouldDispose)
+        if (disposing && components != null)
         {
             components.Dispose();
         }
@@ -24,22 +20,13 @@ public sealed partial class ImagePreviewForm : Form
     }
 
     /// <summary>
-    /// The debugger never shows this field in its variable windows.
-    /// </summary>
-    [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-    private bool isConfirmed;
-
-    /// <summary>
     /// True when the dialog was closed with OK.
     /// </summary>
-    public bool IsConfirmed
-    {
-        get { return this.isConfirmed; }
-    }
+    public bool IsConfirmed { get; private set; }
 
     private void okButton_Click(object sender, System.EventArgs e)
     {
-        this.isConfirmed = true;
+        this.IsConfirmed = true;
         this.DialogResult = DialogResult.OK;
         this.Close();
     }
