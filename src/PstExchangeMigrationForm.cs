@@ -642,8 +642,7 @@ public sealed partial class PstExchangeMigrationForm : Form
 
         // Unchecked nodes are not copied, but their children still are. Those children land
         // directly in parentFolderInfo, since no folder is made for the unchecked node.
-        bool isEnable = folderNode.Checked;
-        if (isEnable)
+        if (folderNode.Checked)
         {
             try
             {
@@ -686,9 +685,8 @@ public sealed partial class PstExchangeMigrationForm : Form
                         if (subfolder.ContainerClass == Strings.i46F1)
                         {
                             calendarItem = (MapiCalendar)message.ToMapiMessageItem();
-                            MapiCalendar calendarMessage = (MapiCalendar)message.ToMapiMessageItem();
                             MemoryStream stream = new MemoryStream();
-                            calendarMessage.Save(stream, AppointmentSaveFormat.Msg);
+                            calendarItem.Save(stream, AppointmentSaveFormat.Msg);
 
                             mailMessage = MailMessage.Load(stream);
                         }
@@ -801,8 +799,7 @@ public sealed partial class PstExchangeMigrationForm : Form
         int failedCount = 0;
         ExchangeFolderInfo folderInfo = new ExchangeFolderInfo();
 
-        bool isEnable = folderNode.Checked;
-        if (isEnable)
+        if (folderNode.Checked)
         {
             try
             {
@@ -902,7 +899,7 @@ public sealed partial class PstExchangeMigrationForm : Form
                     }
 
                 }
-                this.Invoke(new MethodInvoker(SetProgressBarMax3));
+                this.Invoke(new MethodInvoker(SetProgressBarMaxAndShowLoading));
                 MailMessage mailMessage = new MailMessage();
                 foreach (MapiMessage message in subfolder.EnumerateMapiMessages())
                 {
@@ -1111,7 +1108,7 @@ public sealed partial class PstExchangeMigrationForm : Form
     /// <summary>
     /// Same maximum as SetProgressBarMax, and it also shows which folder is being read.
     /// </summary>
-    private void SetProgressBarMax3()
+    private void SetProgressBarMaxAndShowLoading()
     {
         if (chkIsFilter)
         {
